@@ -70,9 +70,9 @@ namespace CMD.Tests
 			string Output = Path.Combine(Folder, "out.doc");
 			Assert.True((bool)Call("ConvertPdfToWord", MakePdf(), Output, "/t"));
 			string Rtf = File.ReadAllText(Output);
-			int Plain = Rtf.IndexOf(@"\pard\pvpg\phpg\posx1000\posy2667 Plain line\par");
-			int Bullet = Rtf.IndexOf(@"\pard\pvpg\phpg\posx1000\posy3067 \u8226? Bullet item\par");
-			int Words = Rtf.IndexOf(@"\pard\pvpg\phpg\posx1000\posy3465 Left Right\par");
+			int Plain = Rtf.IndexOf(@"\pard\pvpg\phpg\posx1000\posy2667\fs24 Plain line\par");
+			int Bullet = Rtf.IndexOf(@"\pard\pvpg\phpg\posx1000\posy3067\fs24 \u8226? Bullet item\par");
+			int Words = Rtf.IndexOf(@"\pard\pvpg\phpg\posx1000\posy3465\fs24 Left Right\par");
 			Assert.True(0 < Plain && Plain < Bullet && Bullet < Words, Rtf);
 			Assert.DoesNotContain(@"\pnlvlblt", Rtf);
 		}

@@ -58,7 +58,7 @@ namespace Aspose.Pdf
 					string text = Text.ToString();
 					Rtf.Append(@"\pard");
 					if (options.Mode == DocSaveOptions.RecognitionMode.Textbox)
-						Rtf.AppendFormat(@"\pvpg\phpg\posx{0}\posy{1}", (int)(words[0].BoundingBox.Left * 20), (int)((page.Height - line.Max(w => w.BoundingBox.Top)) * 20));
+						Rtf.AppendFormat(@"\pvpg\phpg\posx{0}\posy{1}\fs{2}", (int)(words[0].BoundingBox.Left * 20), (int)((page.Height - line.Max(w => w.BoundingBox.Top)) * 20), (int)(words[0].Letters[0].PointSize * 2));
 					else if (options.RecognizeBullets && text.StartsWith(Escape("\u2022")))
 					{
 						text = text.Substring(Escape("\u2022").Length).TrimStart();
