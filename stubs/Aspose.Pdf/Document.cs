@@ -39,6 +39,8 @@ namespace Aspose.Pdf
 
 		public void Save(string filename, DocSaveOptions options)
 		{
+			bool Flow = options.Mode == DocSaveOptions.RecognitionMode.Flow;
+			string Bullet = Escape("\u2022");
 			StringBuilder Rtf = new StringBuilder(@"{\rtf1\ansi\deff0{\fonttbl{\f0 Times New Roman;}}");
 			foreach (Page page in Pdf.GetPages())
 			{
@@ -52,16 +54,16 @@ namespace Aspose.Pdf
 					for (int i = 1; i < words.Length; i++)
 					{
 						double gap = words[i].BoundingBox.Left - words[i - 1].BoundingBox.Right;
-						Text.Append(options.Mode == DocSaveOptions.RecognitionMode.Flow && gap > options.RelativeHorizontalProximity * words[i].Letters[0].PointSize ? @"\tab " : " ");
+						Text.Append(Flow && gap > options.RelativeHorizontalProximity * words[i].Letters[0].PointSize ? @"\tab " : " ");
 						Text.Append(Escape(words[i].Text));
 					}
 					string text = Text.ToString();
 					Rtf.Append(@"\pard");
-					if (options.Mode == DocSaveOptions.RecognitionMode.Textbox)
+					if (!Flow)
 						Rtf.AppendFormat(@"\pvpg\phpg\posx{0}\posy{1}\fs{2}", (int)(words[0].BoundingBox.Left * 20), (int)((page.Height - line.Max(w => w.BoundingBox.Top)) * 20), (int)(words[0].Letters[0].PointSize * 2));
-					else if (options.RecognizeBullets && text.StartsWith(Escape("\u2022")))
+					else if (options.RecognizeBullets && text.StartsWith(Bullet))
 					{
-						text = text.Substring(Escape("\u2022").Length).TrimStart();
+						text = text.Substring(Bullet.Length).TrimStart();
 						Rtf.Append(@"\fi-360\li360{\pntext\u8226?\tab}{\*\pn\pnlvlblt{\pntxtb\u8226?}}");
 					}
 					Rtf.Append(" ").Append(text).Append(@"\par").AppendLine();
