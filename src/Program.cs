@@ -71,6 +71,7 @@ namespace CMD
 		//转换
 		static bool ConvertPdfToWord(string[] args)
 		{
+			Document Doc = null;
 			try
 			{
 				Para1 = args[0];
@@ -82,7 +83,6 @@ namespace CMD
 				if (args.Length > 3)
 					Para4 = args[3].ToLower();
 
-				Document Doc = new Document();
 				// A third argument of "/t" is a mode flag, not a password, so the file opens
 				// without one.
 				if (Para3 == "" || Para3.ToLower() == "/t")
@@ -105,13 +105,16 @@ namespace CMD
 					
 					Doc.Save(Para2, Options);
 				}
-
-				Doc.Dispose();
 			}
 			catch (Exception)
 			{
 				// A wrong password or a failed save ends here and gives exit code 5.
 				return false;
+			}
+			finally
+			{
+				if (Doc != null)
+					Doc.Dispose();
 			}
 			return true;
 		}

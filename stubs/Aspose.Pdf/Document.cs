@@ -23,8 +23,6 @@ namespace Aspose.Pdf
 	{
 		PdfDocument Pdf;
 
-		public Document() { }
-
 		public Document(string filename) : this(filename, null) { }
 
 		public Document(string filename, string password)
@@ -89,7 +87,7 @@ namespace Aspose.Pdf
 
 		public void Dispose()
 		{
-			Pdf?.Dispose();
+			Pdf.Dispose();
 		}
 	}
 }
